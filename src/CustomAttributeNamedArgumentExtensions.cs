@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Dravofen.ScriptAnnotations
+{
+    internal static class CustomAttributeNamedArgumentExtensions
+    {
+        public static string ErrorMessageOrEmptyString(this IList<CustomAttributeNamedArgument> argList)
+        {
+            // Adds nothing without an ErrorMessage argument; otherwise appends ,"message":'text'
+            // with the text inside single quotes.
+            return argList.All(a => a.MemberName != "ErrorMessage") ? string.Empty : string.Format(",\"message\":'{0}'", argList.Single(a => a.MemberName == "ErrorMessage").TypedValue.Value);
+        }
+    }
+}
