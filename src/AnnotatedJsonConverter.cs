@@ -63,10 +63,9 @@ namespace Dravofen.ScriptAnnotations
                 var propertyInfo = valueType.GetProperty(jProperty.Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
                 jProperty.Value = BuildJToken(jProperty, propertyInfo.CustomAttributes);
 
-                // This lookup is case-sensitive, so only names spelled exactly like the property
-                // are descended into.
-                if (valueType.GetProperty(jProperty.Name) != null) // For nested 
-                    ExtendProperties(valueType.GetProperty(jProperty.Name).GetValue(value), jProperty.Value, valueType.GetProperty(jProperty.Name).PropertyType);
+                // Nested objects are descended into through the property found above, so the
+                // same case-insensitive match holds for them.
+                ExtendProperties(propertyInfo.GetValue(value), jProperty.Value, propertyInfo.PropertyType);
             }
         }
 
