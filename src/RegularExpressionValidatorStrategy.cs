@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Reflection;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Dravofen.ScriptAnnotations
@@ -11,9 +12,9 @@ namespace Dravofen.ScriptAnnotations
     {
         public string WriteExtender(JToken jToken, IList<CustomAttributeTypedArgument> ctorArgs, IList<CustomAttributeNamedArgument> namedArgs)
         {
-            // The pattern is placed between quotes as given; RegularExpression("^a+$") gives
-            // {"pattern":"^a+$"}, plus any message.
-            return string.Format("{{\"pattern\":\"{0}\"{1}}}", ctorArgs[0].Value, namedArgs.ErrorMessageOrEmptyString());
+            // The pattern is written as a JSON string; RegularExpression(@"^\d+$") gives
+            // {"pattern":"^\\d+$"}, plus any message.
+            return string.Format("{{\"pattern\":{0}{1}}}", JsonConvert.ToString(ctorArgs[0].Value.ToString(), '"', StringEscapeHandling.EscapeHtml), namedArgs.ErrorMessageOrEmptyString());
         }
     }
 }
