@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
 
 namespace Dravofen.ScriptAnnotations
 {
@@ -8,9 +9,9 @@ namespace Dravofen.ScriptAnnotations
     {
         public static string ErrorMessageOrEmptyString(this IList<CustomAttributeNamedArgument> argList)
         {
-            // Adds nothing without an ErrorMessage argument; otherwise appends ,"message":'text'
-            // with the text inside single quotes.
-            return argList.All(a => a.MemberName != "ErrorMessage") ? string.Empty : string.Format(",\"message\":'{0}'", argList.Single(a => a.MemberName == "ErrorMessage").TypedValue.Value);
+            // Adds nothing without an ErrorMessage argument; otherwise appends ,"message":"text"
+            // with the text written as a JSON string.
+            return argList.All(a => a.MemberName != "ErrorMessage") ? string.Empty : string.Format(",\"message\":{0}", JsonConvert.ToString(argList.Single(a => a.MemberName == "ErrorMessage").TypedValue.Value.ToString(), '"', StringEscapeHandling.EscapeHtml));
         }
     }
 }
