@@ -11,7 +11,7 @@ namespace Dravofen.ScriptAnnotations
         {
             // Adds nothing without an ErrorMessage argument; otherwise appends ,"message":"text"
             // with the text written as a JSON string.
-            return argList.All(a => a.MemberName != "ErrorMessage") ? string.Empty : string.Format(",\"message\":{0}", JsonConvert.ToString(argList.Single(a => a.MemberName == "ErrorMessage").TypedValue.Value.ToString(), '"', StringEscapeHandling.EscapeHtml));
+            return argList.All(a => a.MemberName != "ErrorMessage") ? string.Empty : string.Format(",\"message\":{0}", JsonConvert.ToString((string)argList.Single(a => a.MemberName == "ErrorMessage").TypedValue.Value, '"', StringEscapeHandling.EscapeHtml));
         }
     }
 }

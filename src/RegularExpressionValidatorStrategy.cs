@@ -14,7 +14,7 @@ namespace Dravofen.ScriptAnnotations
         {
             // The pattern is written as a JSON string; RegularExpression(@"^\d+$") gives
             // {"pattern":"^\\d+$"}, plus any message.
-            return string.Format("{{\"pattern\":{0}{1}}}", JsonConvert.ToString(ctorArgs[0].Value.ToString(), '"', StringEscapeHandling.EscapeHtml), namedArgs.ErrorMessageOrEmptyString());
+            return string.Format("{{\"pattern\":{0}{1}}}", JsonConvert.ToString((string)ctorArgs[0].Value, '"', StringEscapeHandling.EscapeHtml), namedArgs.ErrorMessageOrEmptyString());
         }
     }
 }
