@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 namespace Dravofen.ScriptAnnotations
 {
@@ -14,7 +15,6 @@ namespace Dravofen.ScriptAnnotations
     /// </summary>
     public class AnnotatedJsonConverter : JsonConverter
     {
-        private readonly JTokenWriter _jsonWriter = new JTokenWriter();
         private readonly ValidatorStrategyFactory _factory = new ValidatorStrategyFactory();
         private readonly Type[] _types;
         private JsonSerializer _jsonSerializer;
@@ -41,8 +41,9 @@ namespace Dravofen.ScriptAnnotations
 
             // The value is first built as a token tree so its properties can be rewritten before
             // anything reaches the real writer.
-            _jsonSerializer.Serialize(_jsonWriter, value);
-            var jToken = _jsonWriter.Token;
+            var jsonWriter = new JTokenWriter();
+            _jsonSerializer.Serialize(jsonWriter, value);
+            var jToken = jsonWriter.Token;
             var valueType = value.GetType();
             ExtendProperties(value, jToken, valueType);
 
@@ -54,13 +55,19 @@ namespace Dravofen.ScriptAnnotations
             if (value == null || token == null)
                 return;
 
+            var contract = _jsonSerializer.ContractResolver.ResolveContract(valueType) as JsonObjectContract;
             // Only direct properties of an object token are visited; arrays and primitive tokens
             // have no property children.
             foreach (var jProperty in token.Children().Where(c => c.Type == JTokenType.Property).Cast<JProperty>())
             {
                 // Names are matched case-insensitively, so a camel-case contract resolver still
                 // finds the property.
-                var propertyInfo = valueType.GetProperty(jProperty.Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
+                // A renamed property is found through the contract resolver; public fields have no
+                // property to read rules from and stay plain.
+                var name = contract?.Properties.GetClosestMatchProperty(jProperty.Name)?.UnderlyingName ?? jProperty.Name;
+                var propertyInfo = valueType.GetProperty(name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
+                if (propertyInfo == null)
+                    continue;
                 jProperty.Value = BuildJToken(jProperty, propertyInfo.CustomAttributes);
 
                 // Nested objects are descended into through the property found above, so the
@@ -78,10 +85,10 @@ namespace Dravofen.ScriptAnnotations
                 sb.Append(extender + ",");
             }
 
-            // The value becomes a JSON string via ToString; Required and MaxLength(10) on "Bob"
-            // give {"jValue":"Bob","jExtend":[{"required":true},{"maxLength":10}]}.
+            // The value keeps its JSON type; Required and MaxLength(10) on "Bob" give
+            // {"jValue":"Bob","jExtend":[{"required":true},{"maxLength":10}]}.
             if (sb.Length > 0)
-                return new JRaw(string.Format("{{\"jValue\":{0},\"jExtend\":[{1}]}}", JsonConvert.ToString(jProperty.Value.ToString(), '"', StringEscapeHandling.EscapeHtml), sb.ToString().Remove(sb.Length - 1, 1)));
+                return new JRaw(string.Format("{{\"jValue\":{0},\"jExtend\":[{1}]}}", JsonConvert.SerializeObject(jProperty.Value, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml }), sb.ToString().Remove(sb.Length - 1, 1)));
 
             return jProperty.Value;
         }

@@ -13,6 +13,9 @@ namespace Dravofen.ScriptAnnotations
         {
             // ctorArgs[0] is the maximum length; MaxLength(50) gives {"maxLength":50}, followed by
             // any error message.
+            // A bare MaxLength sets no length of its own and adds no rule.
+            if (ctorArgs.Count == 0)
+                return string.Empty;
             return string.Format("{{\"maxLength\":{0}{1}}}", ctorArgs[0].Value, namedArgs.ErrorMessageOrEmptyString());
         }
     }

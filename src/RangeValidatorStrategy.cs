@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Reflection;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Dravofen.ScriptAnnotations
@@ -13,7 +14,10 @@ namespace Dravofen.ScriptAnnotations
         {
             // Both bounds are written as formatted values; Range(1, 10) gives {"min":1,"max":10},
             // followed by any message.
-            return string.Format("{{\"min\":{0},\"max\":{1}{2}}}", ctorArgs[0].Value, ctorArgs[1].Value, namedArgs.ErrorMessageOrEmptyString());
+            // Range(typeof(decimal), "0", "9.5") puts the type first; its text bounds are written as
+            // strings: {"min":"0","max":"9.5"}.
+            var first = ctorArgs.Count - 2;
+            return string.Format("{{\"min\":{0},\"max\":{1}{2}}}", JsonConvert.ToString(ctorArgs[first].Value), JsonConvert.ToString(ctorArgs[first + 1].Value), namedArgs.ErrorMessageOrEmptyString());
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.DataAnnotations;
+using System.Globalization;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -40,6 +41,12 @@ namespace Dravofen.ScriptAnnotations.Tests
 
         [Compare("Email")]
         public string EmailAgain { get; set; }
+
+        [Range(0.5, 9.5)]
+        public double Score { get; set; }
+
+        [Range(typeof(decimal), "0", "99.9")]
+        public decimal Price { get; set; }
     }
 
     public class Note
@@ -51,6 +58,14 @@ namespace Dravofen.ScriptAnnotations.Tests
         public string Title { get; set; }
 
         public string Plain { get; set; }
+
+        public string Field;
+
+        [MaxLength]
+        public string Body { get; set; }
+
+        [JsonProperty("heading"), Required]
+        public string Caption { get; set; }
 
         [Slug]
         public string Key { get; set; }
@@ -98,12 +113,23 @@ namespace Dravofen.ScriptAnnotations.Tests
         [Fact]
         public void EachAttributeBecomesOneRule()
         {
-            var account = new Account { Login = "bob", Age = 30, Email = "b@x.no", EmailAgain = "b@x.no" };
+            var account = new Account { Login = "bob", Age = 30, Email = "b@x.no", EmailAgain = "b@x.no", Score = 2.5, Price = 9.9m };
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("nb-NO"); // a decimal comma must not reach the JSON
 
-            Assert.Equal("{\"Login\":{\"jValue\":\"bob\",\"jExtend\":[{\"minLength\":3}]}," +
-                "\"Age\":{\"jValue\":\"30\",\"jExtend\":[{\"min\":1,\"max\":120}]}," +
-                "\"Email\":{\"jValue\":\"b@x.no\",\"jExtend\":[{\"email\":true}]}," +
-                "\"EmailAgain\":{\"jValue\":\"b@x.no\",\"jExtend\":[{\"equal\":\"Email\"}]}}", Write(account));
+            try
+            {
+                Assert.Equal("{\"Login\":{\"jValue\":\"bob\",\"jExtend\":[{\"minLength\":3}]}," +
+                    "\"Age\":{\"jValue\":30,\"jExtend\":[{\"min\":1,\"max\":120}]}," +
+                    "\"Email\":{\"jValue\":\"b@x.no\",\"jExtend\":[{\"email\":true}]}," +
+                    "\"EmailAgain\":{\"jValue\":\"b@x.no\",\"jExtend\":[{\"equal\":\"Email\"}]}," +
+                    "\"Score\":{\"jValue\":2.5,\"jExtend\":[{\"min\":0.5,\"max\":9.5}]}," +
+                    "\"Price\":{\"jValue\":9.9,\"jExtend\":[{\"min\":\"0\",\"max\":\"99.9\"}]}}", Write(account));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Equal("{\"Name\":" + Bob + ",\"Home\":{\"City\":" + Oslo + ",\"Zip\":" + Zip + "}}",
                 Write(Bobs(new Address { City = "Oslo", Zip = "12345" })));
         }
@@ -120,10 +146,12 @@ namespace Dravofen.ScriptAnnotations.Tests
         [Fact]
         public void PlainAndUnknownAttributesStayPlain()
         {
-            var json = JToken.Parse(Write(new Note { Title = "t", Plain = "p" }));
+            var json = JToken.Parse(Write(new Note { Title = "t", Plain = "p", Field = "f", Body = "b" }));
 
             Assert.Equal(JTokenType.String, json["Title"].Type);
             Assert.Equal(JTokenType.String, json["Plain"].Type);
+            Assert.Equal(JTokenType.String, json["Field"].Type);
+            Assert.Equal(JTokenType.String, json["Body"].Type);
         }
 
         [Fact]
@@ -140,6 +168,10 @@ namespace Dravofen.ScriptAnnotations.Tests
             Assert.Equal("[{\"Name\":" + Bob + ",\"Home\":null},{\"Name\":" + Bob + ",\"Home\":null}]", Write(people, typeof(Person)));
             Assert.Equal("{\"City\":\"Oslo\",\"Zip\":null}", Write(new Address { City = "Oslo" }, typeof(Person)));
             Assert.Equal("Bob", JsonConvert.DeserializeObject<Person>("{\"Name\":\"Bob\"}", new AnnotatedJsonConverter()).Name);
+
+            var converter = new AnnotatedJsonConverter();
+            JsonConvert.SerializeObject(Bobs(null), converter);
+            Assert.Equal("5", JsonConvert.SerializeObject(5, converter));
         }
 
         [Fact]
@@ -153,6 +185,7 @@ namespace Dravofen.ScriptAnnotations.Tests
 
             Assert.Equal("{\"name\":" + Bob + ",\"home\":{\"city\":" + Oslo + ",\"zip\":" + Zip + "}}",
                 Write(Bobs(new Address { City = "Oslo", Zip = "12345" }), settings));
+            Assert.Equal(Oslo, JToken.Parse(Write(new Note { Caption = "Oslo" }, settings))["heading"].ToString(Formatting.None));
         }
 
         [Fact]
