@@ -68,11 +68,11 @@ namespace Dravofen.ScriptAnnotations
                 var propertyInfo = valueType.GetProperty(name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
                 if (propertyInfo == null)
                     continue;
-                jProperty.Value = BuildJToken(jProperty, propertyInfo.CustomAttributes);
 
                 // Nested objects are descended into through the property found above, so the
-                // same case-insensitive match holds for them.
+                // same case-insensitive match holds for them, before their value is wrapped.
                 ExtendProperties(propertyInfo.GetValue(value), jProperty.Value, propertyInfo.PropertyType);
+                jProperty.Value = BuildJToken(jProperty, propertyInfo.CustomAttributes);
             }
         }
 

@@ -28,6 +28,18 @@ namespace Dravofen.ScriptAnnotations.Tests
         public string Zip { get; set; }
     }
 
+    public class Bay
+    {
+        [Required]
+        public string Row { get; set; }
+    }
+
+    public class Sack
+    {
+        [Required]
+        public Bay Bay { get; set; }
+    }
+
     public class Account
     {
         [MinLength(3)]
@@ -132,6 +144,8 @@ namespace Dravofen.ScriptAnnotations.Tests
             }
             Assert.Equal("{\"Name\":" + Bob + ",\"Home\":{\"City\":" + Oslo + ",\"Zip\":" + Zip + "}}",
                 Write(Bobs(new Address { City = "Oslo", Zip = "12345" })));
+            Assert.Equal("{\"Bay\":{\"jValue\":{\"Row\":{\"jValue\":\"r1\",\"jExtend\":[{\"required\":true}]}},\"jExtend\":[{\"required\":true}]}}",
+                Write(new Sack { Bay = new Bay { Row = "r1" } }));
         }
 
         [Fact]
