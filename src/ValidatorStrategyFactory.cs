@@ -42,11 +42,9 @@ namespace Dravofen.ScriptAnnotations
         {
             get
             {
-                // CodeBase gives the assembly's original location as a URI; unescaping turns
-                // encoded characters such as %20 back into plain path text.
-                string codeBase = Assembly.GetExecutingAssembly().CodeBase;
-                UriBuilder uri = new UriBuilder(codeBase);
-                string path = Uri.UnescapeDataString(uri.Path);
+                // Location is already a plain file path, so characters such as '#' or spaces
+                // need no unescaping.
+                string path = Assembly.GetExecutingAssembly().Location;
                 return Path.GetDirectoryName(path);
             }
         }
